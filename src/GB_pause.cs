@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Pause button; disableTog blocks pausing while set.
+/// </summary>
+public class GB_pause : GameButton {
+
+	public bool disableTog;
+	string temp;
+
+	public override void OnPress (RaycastHit hit){
+		base.OnPress (hit);
+		if (!disableTog){
+			GameManager.instance.TryPause();
+		}
+	}
+}
