@@ -17,22 +17,20 @@ public class HealthBar : MonoBehaviour {
 	private bool measured;
 	private bool showing;
 	private float shownAt;
-	private List<tk2dBaseSprite> parts;
+	// The sprites faded: this object's and its children's, gathered once they are all there.
+	[System.NonSerialized] private List<tk2dBaseSprite> parts;
 
 	void Awake()
 	{
-		if (bar == null) {
-			bar = GetComponent<tk2dBaseSprite>();
+		FindBar();
+	}
+
+	void Start()
+	{
+		parts = null;
+		if (!showing) {
+			SetAlpha(0);
 		}
-		// A copy of a live bar keeps the full scale its original measured.
-		if (!measured && bar != null) {
-			fullScale = bar.scale;
-			measured = true;
-		}
-		parts = new List<tk2dBaseSprite>();
-		AddParts(transform);
-		showing = false;
-		SetAlpha(0);
 	}
 
 	void Update()
@@ -53,7 +51,8 @@ public class HealthBar : MonoBehaviour {
 
 	public void showAndHide()
 	{
-		// Looked up here, as the character's own components may come after this one.
+		// Looked up here too, as the character's components may come after this one.
+		FindBar();
 		if (character == null && transform.parent != null) {
 			character = transform.parent.GetComponent<BaseChar>();
 		}
@@ -64,6 +63,18 @@ public class HealthBar : MonoBehaviour {
 		shownAt = Time.time;
 		showing = true;
 		SetAlpha(1);
+	}
+
+	void FindBar()
+	{
+		if (bar == null) {
+			bar = GetComponent<tk2dBaseSprite>();
+		}
+		// A copy of a live bar keeps the full scale its original measured.
+		if (!measured && bar != null) {
+			fullScale = bar.scale;
+			measured = true;
+		}
 	}
 
 	void AddParts(Transform t)
@@ -79,6 +90,10 @@ public class HealthBar : MonoBehaviour {
 
 	void SetAlpha(float a)
 	{
+		if (parts == null) {
+			parts = new List<tk2dBaseSprite>();
+			AddParts(transform);
+		}
 		for (int i = 0; i < parts.Count; i++) {
 			if (parts[i] != null) {
 				Color c = parts[i].color;
