@@ -240,6 +240,8 @@ namespace UnityEngine
 					}
 					else
 					{
+						if ((owners[i] == null) != (owners[j] == null))
+							PushOut(owners[i] ?? owners[j], owners[i] == null ? shapes[j] : shapes[i], owners[i] == null ? shapes[i] : shapes[j]);
 						touches.Add(key);
 						if (touchPairs.Contains(key)) continue;
 						messages.Add(() => CollisionMessages(a, b));
@@ -249,6 +251,24 @@ namespace UnityEngine
 			triggerPairs = triggers;
 			touchPairs = touches;
 			foreach (Action m in messages) m();
+		}
+
+		// A body touching a collider that has none is pushed back out of it along x or z, where their bounds overlap
+		// least, and stops moving that way: walls hold the characters in.
+		static void PushOut(Rigidbody rb, Shape body, Shape wall)
+		{
+			float left = body.boundsMax.x - wall.boundsMin.x, right = wall.boundsMax.x - body.boundsMin.x;
+			float back = body.boundsMax.z - wall.boundsMin.z, front = wall.boundsMax.z - body.boundsMin.z;
+			if (Math.Min(left, right) < Math.Min(back, front))
+			{
+				rb.transform.position += new Vector3(left < right ? -left : right, 0f, 0f);
+				rb.velocity.x = 0f;
+			}
+			else
+			{
+				rb.transform.position += new Vector3(0f, 0f, back < front ? -back : front);
+				rb.velocity.z = 0f;
+			}
 		}
 
 		static void TriggerMessages(Collider a, Collider b, bool entered)
