@@ -33,7 +33,7 @@ public class MB_SelectMode : MenuButton {
                 }
                 break;
             case 1:
-                // Dimension 1 saves ten values per level, so level 2 variable 3 reads index 13.
+                // Dimension 1 saves ten values per level, so level 2 variable 3 reads index 12.
                 won = SaveManager.instance.D1value[(level - 1) * 10 + (variable - 1)];
 				int managerValues = (level - 1) * 10 + variable;
                 if (won == 0)
