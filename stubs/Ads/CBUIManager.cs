@@ -1,19 +1,22 @@
 // Stand-in for the Chartboost plug-in's manager: asking for an interstitial shows nothing. Its count lasts for one
 // world (until the engine's reset).
+using UnityEngine;
+
 public class CBUIManager
 {
 	static CBUIManager _instance;
-	static int world;
+
+	static CBUIManager()
+	{
+		Engine.resetting += () => _instance = null;
+	}
 
 	public static CBUIManager instance
 	{
 		get
 		{
-			if (_instance == null || world != StandInWorld.Generation)
-			{
+			if (_instance == null)
 				_instance = new CBUIManager();
-				world = StandInWorld.Generation;
-			}
 			return _instance;
 		}
 	}

@@ -15,12 +15,16 @@ namespace OuyaSDK
 
 		static readonly Dictionary<long, Button> buttons = new Dictionary<long, Button>();
 		static readonly Dictionary<long, float> axes = new Dictionary<long, float>();
-		static int world;
+
+		// The controller state belongs to one world: after the engine's reset every button and axis is released.
+		static OuyaInput()
+		{
+			Engine.resetting += () => { buttons.Clear(); axes.Clear(); };
+		}
 
 		// Host side.
 		public static void SetButton(int player, int button, bool down)
 		{
-			CheckWorld();
 			Button b = Get(player, button, true);
 			if (b.down == down)
 				return;
@@ -31,34 +35,29 @@ namespace OuyaSDK
 		// Host side.
 		public static void SetAxis(int player, int axis, float value)
 		{
-			CheckWorld();
 			axes[Key(player, axis)] = value;
 		}
 
 		public static bool GetButton(int player, int button)
 		{
-			CheckWorld();
 			Button b = Get(player, button, false);
 			return b != null && b.down;
 		}
 
 		public static bool GetButtonDown(int player, int button)
 		{
-			CheckWorld();
 			Button b = Get(player, button, false);
 			return b != null && b.down && b.changedFrame == Time.frameCount;
 		}
 
 		public static bool GetButtonUp(int player, int button)
 		{
-			CheckWorld();
 			Button b = Get(player, button, false);
 			return b != null && !b.down && b.changedFrame == Time.frameCount;
 		}
 
 		public static float GetAxis(int player, int axis)
 		{
-			CheckWorld();
 			float v;
 			return axes.TryGetValue(Key(player, axis), out v) ? v : 0f;
 		}
@@ -74,16 +73,6 @@ namespace OuyaSDK
 		static long Key(int player, int code)
 		{
 			return ((long)player << 32) | (uint)code;
-		}
-
-		// The controller state belongs to one world: after the engine's reset every button and axis is released.
-		static void CheckWorld()
-		{
-			if (world == StandInWorld.Generation)
-				return;
-			buttons.Clear();
-			axes.Clear();
-			world = StandInWorld.Generation;
 		}
 	}
 }

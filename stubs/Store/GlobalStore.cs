@@ -1,21 +1,23 @@
 // Stand-in for the game's store front: billing answers unpaid, so nothing is ever bought or restored. Its state lasts
 // for one world (until the engine's reset).
 using System.Collections.Generic;
+using UnityEngine;
 
 public class GlobalStore
 {
 	static GlobalStore _instance;
-	static int world;
+
+	static GlobalStore()
+	{
+		Engine.resetting += () => _instance = null;
+	}
 
 	public static GlobalStore instance
 	{
 		get
 		{
-			if (_instance == null || world != StandInWorld.Generation)
-			{
+			if (_instance == null)
 				_instance = new GlobalStore();
-				world = StandInWorld.Generation;
-			}
 			return _instance;
 		}
 	}

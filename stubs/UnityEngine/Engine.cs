@@ -121,7 +121,11 @@ namespace UnityEngine
 			Screen.width = 1280;
 			Screen.height = 720;
 			Random.seed = 0;
+			if (resetting != null) resetting();
 		}
+
+		// The device and service stand-ins start afresh with each world.
+		internal static event Action resetting;
 
 		// A non-live GameObject (an asset): its components get no messages and Find does not see it.
 		// Children parented under it are assets too; add their components after parenting them.
