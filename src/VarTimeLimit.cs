@@ -46,9 +46,8 @@ public class VarTimeLimit : MonoBehaviour
 	
 	string parseTime(float tm)
 	{
-		// 0.01666 approximates 1/60; e.g. 125 seconds gives 2 minutes and 5 seconds, shown as
-		// "2:05".
-		int minutes = (int)(tm * 0.01666f);
+		// e.g. 125 seconds gives 2 minutes and 5 seconds, shown as "2:05".
+		int minutes = (int)(tm / 60);
 		int seconds = (int)(tm - (minutes * 60));
 		 
 		string timeLeft = minutes.ToString() + ":" + (seconds < 10 ? "0" + seconds.ToString() : seconds.ToString());

@@ -26,6 +26,9 @@ public class ArenaLevel
 	public BB_Controller boneBomb;
 	public BR_Controller boneRanger;
 	public VarSurvival survival;
+	public MB_Controller minion;
+	public VarTutorial tutorial;
+	public WaveManager waves;
 
 	readonly Dictionary<GameObject, int> fingers = new Dictionary<GameObject, int>();
 	bool stickDown;
@@ -181,7 +184,12 @@ public class ArenaLevel
 		defend = guard.AddComponent<GB_defend>();
 		defend.dodgesprt = dodge;
 		special = Button(root, "Special", new Vector3(520f, -90f, 100f), 120f, "b_special_normal", "b_special_over", "b_transspecial_normal", "b_transspecial_over").AddComponent<GB_specialattack>();
-		transformButton = Button(root, "Transform", new Vector3(380f, -130f, 100f), 120f, "b_trans_empty", "b_trans_normal", "b_trans_over").AddComponent<GB_transform>();
+		// The transform button sits where the tutorial looks it up, beside its twin in the hidden OUYA layout.
+		GameObject corner = Child(root, "Anchor (LowerRight)", Vector3.zero);
+		transformButton = Button(Child(corner, "Normal", Vector3.zero), "Button - transform", new Vector3(380f, -130f, 100f), 120f, "b_trans_empty", "b_trans_normal", "b_trans_over").AddComponent<GB_transform>();
+		GameObject ouya = Child(corner, "Ouya", Vector3.zero);
+		ouya.SetActive(false);
+		Button(ouya, "Button - transform", new Vector3(380f, -130f, 100f), 120f).AddComponent<GB_transform>();
 		pause = Button(root, "Pause", new Vector3(580f, 300f, 100f), 80f).AddComponent<GB_pause>();
 		gui.pausebutton = pause.gameObject;
 		gui.shadedback = Child(root, "ShadedBack", new Vector3(0f, 800f, 50f));
@@ -211,6 +219,18 @@ public class ArenaLevel
 		t.AddComponent<BoxCollider>().size = new Vector3(120f, 120f, 1f);
 		oldTransform = t.AddComponent<ButtonTransform>();
 		root.SetActive(true);
+	}
+
+	// The victory panel's drop-in effect: its sprite and particles, and the panel's backdrop it fades in.
+	public WinningEffect AddWinningEffect()
+	{
+		GameObject go = Child(gm.victoryPanel, "WinningEffect", Vector3.zero);
+		go.AddComponent<tk2dSprite>().scale = new Vector3(512f, 512f, 1f);
+		go.AddComponent<ParticleSystem>();
+		WinningEffect fx = go.AddComponent<WinningEffect>();
+		fx.bg = gm.victoryPanel.AddComponent<tk2dSprite>();
+		fx.c = new Color(0f, 0f, 0f, 0f);
+		return fx;
 	}
 
 	// ---- characters ----
@@ -351,6 +371,42 @@ public class ArenaLevel
 		return e;
 	}
 
+	// The breakable statue: an enemy's body and health bar that never moves, with its two break clips.
+	public Statue_Controller AddStatue(Vector3 position, float health)
+	{
+		Statue_Controller s = Enemy<Statue_Controller>("Statue", Library(Once("Statue - broken", 1), Once("Estatua Sucatas - Shattered", 6)));
+		s.rigidbody.constraints = RigidbodyConstraints.FreezeAll;
+		s.maxHealth = s.health = health;
+		return Spawn(s, position);
+	}
+
+	// The kicking scientist: a trigger of the given reach round him, and his sheet of sprites, the kick among them.
+	public CientistaKick AddScientist(Vector3 position, float reach)
+	{
+		GameObject go = new GameObject("Cientista");
+		go.SetActive(false);
+		go.transform.position = position;
+		SphereCollider zone = go.AddComponent<SphereCollider>();
+		zone.isTrigger = true;
+		zone.center = new Vector3(0f, 50f, 0f);
+		zone.radius = reach;
+		string[] sheet = new string[90];
+		for (int i = 0; i < sheet.Length; i++)
+			sheet[i] = "Cientista_" + i;
+		sheet[89] = "Cientista Kick";
+		CientistaKick kick = go.AddComponent<CientistaKick>();
+		kick.thisSprt = go.AddComponent<tk2dSprite>();
+		kick.thisSprt.Collection = new tk2dSpriteCollectionData(sheet);
+		kick.pushDistance = 30f;
+		kick.dmgDeal = 50;
+		kick.hazardCooldown = 1f;
+		kick.kickSFX = Sound("kick", 0.5f);
+		kick.laughSFX = Sound("laugh", 2f);
+		kick.moanSFX = Sound("moan", 2f);
+		go.SetActive(true);
+		return kick;
+	}
+
 	public VarSurvival AddSurvival(int maxPoints, params Vector3[] spawnAt)
 	{
 		GameObject go = new GameObject("VarSurvival");
@@ -363,6 +419,83 @@ public class ArenaLevel
 		survival.spawnCooldown = 3f;
 		survival.enemyLimit = 4;
 		return survival;
+	}
+
+	// The tutorial minion (a template): solid until released, it swings on its run clip's event frame.
+	public MB_Controller MakeMinion()
+	{
+		minion = Enemy<MB_Controller>("Minion", Library(Loop("idle_R"), Clip("run_R", 4, tk2dSpriteAnimationClip.WrapMode.Loop, 2)));
+		minion.maxHealth = minion.health = 100f;
+		minion.moveStrength = 100f;
+		minion.meleeDMG = 10;
+		return minion;
+	}
+
+	// The tutorial: its waves of minions standing solid and unaimed until released (one array of points a wave), the
+	// scientist far up the arena, and five explanation boxes on the GUI, hidden.
+	public VarTutorial AddTutorial(params Vector3[][] waveAt)
+	{
+		if (minion == null)
+			MakeMinion();
+		GameObject go = new GameObject("VarTutorial");
+		go.SetActive(false);
+		tutorial = go.AddComponent<VarTutorial>();
+		tutorial.waveList = new List<GameObject>();
+		foreach (Vector3[] wave in waveAt)
+		{
+			GameObject group = Child(go, "Wave", Vector3.zero);
+			tutorial.waveList.Add(group);
+			foreach (Vector3 p in wave)
+			{
+				MB_Controller m = Spawn(minion, p);
+				m.targetObj = null;
+				m.transform.parent = group.transform;
+			}
+		}
+		tutorial.science = AddScientist(new Vector3(0f, 0f, 900f), 100f);
+		tutorial.tutorialNormal = new List<tk2dSlicedSprite>();
+		tutorial.tutorialOuya = new List<tk2dSlicedSprite>();
+		for (int i = 0; i < 5; i++)
+		{
+			GameObject box = Child(gui.gameObject, "Tutorial " + i, new Vector3(0f, 0f, 30f));
+			tutorial.tutorialNormal.Add(box.AddComponent<tk2dSlicedSprite>());
+			box.SetActive(false);
+		}
+		tutorial.skipDelay = 1f;
+		go.SetActive(true);
+		return tutorial;
+	}
+
+	// Wave mode: a wave under the WaveManager (made on the first call), hidden until released, with live enemies.
+	public List<T> AddWave<T>(T template, params Vector3[] at) where T : BaseChar
+	{
+		if (waves == null)
+		{
+			waves = new GameObject("WaveManager").AddComponent<WaveManager>();
+			waves.waveList = new List<GameObject>();
+		}
+		GameObject group = Child(waves.gameObject, "Wave", Vector3.zero);
+		group.SetActive(false);
+		waves.waveList.Add(group);
+		List<T> list = new List<T>();
+		foreach (Vector3 p in at)
+		{
+			T e = Spawn(template, p);
+			e.transform.parent = group.transform;
+			list.Add(e);
+		}
+		return list;
+	}
+
+	// Clash Time: the time limit beside the waves, and the prefab of its counter.
+	public VarTimeLimit AddTimeLimit(float seconds)
+	{
+		GameObject counter = Engine.Prefab("timecounter");
+		counter.AddComponent<tk2dTextMesh>();
+		Engine.Register("AI/timecounter", counter);
+		VarTimeLimit limit = waves.gameObject.AddComponent<VarTimeLimit>();
+		limit.timeLimit = seconds;
+		return limit;
 	}
 
 	// ---- fingers on the buttons (each button its own finger, from 1 up; a frame must pass between press and release) ----
