@@ -290,9 +290,8 @@ public class S_BB_Idle2 : I_State
 		owner.aniSprite.AnimationCompleted = onComplete;
 		if (owner.somcarSFX != null) {
 			owner.audioSRC.clip = owner.somcarSFX;
-			// The delay is in seconds, so this clip starts 12000 seconds later unless something
-			// else replaces it.
-			owner.audioSRC.PlayDelayed(12000f);
+			// The argument to Play is a delay in audio samples, not seconds.
+			owner.audioSRC.Play(12000);
 			owner.audioSRC.volume = 1;
 		}
 	}

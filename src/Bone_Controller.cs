@@ -26,7 +26,7 @@ public class Bone_Controller : MonoBehaviour {
 				collision.contacts[0].otherCollider.gameObject.transform.parent.
 				GetComponent<BaseChar>().ReactAttack(rigidbody.velocity.normalized, 100, damage,10, 0, sender.gameObject);
                 
-                collision.contacts[0].otherCollider.transform.parent.GetComponent<BaseChar>().FallBack();
+                sender.FallBack();
             }
 			else
 			{

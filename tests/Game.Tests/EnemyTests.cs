@@ -54,9 +54,22 @@ public class EnemyTests : FightTest
 	}
 
 	[Fact]
-	public void BoneRangerInThrowingRangeHitsThePigWithABone()
+	public void BoneBombLeftWithoutATargetPlaysItsIdleFlourishWithItsSoundSoonAfter()
+	{
+		BB_Controller bomb = l.Spawn(l.boneBomb, new Vector3(600, 0, 0));
+		bomb.targetObj = null;
+		bomb.somcarSFX = ArenaLevel.Sound("somcar", 2f);
+		Assert.True(RunUntil(() => bomb.fsm != null && State(bomb) == "S_BB_Idle2", 8f));
+		Engine.Run(0.5f);
+		Assert.Same(bomb.somcarSFX, bomb.audioSRC.clip);
+		Assert.True(bomb.audioSRC.time > 0.1f);
+	}
+
+	[Fact]
+	public void BoneRangerInThrowingRangeHitsThePigWithABoneAndTheHitClearsItsMisses()
 	{
 		BR_Controller ranger = l.Spawn(l.boneRanger, new Vector3(400, 0, 0));
+		ranger.throwmisses = 3;
 		List<string> seen = Watch(ranger, () => pig.health < 1000f, 5f);
 		Assert.Equal(new[] { "S_BR_Idle", "S_BR_Throw" }, seen.GetRange(0, 2));
 		Assert.Equal(1000f - 40f, pig.health);
