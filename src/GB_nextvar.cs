@@ -323,8 +323,8 @@ public class GB_nextvar : GameButton {
 
         Debug.Log(nextvaria);
 
-        // On level 10 the mode text is overwritten with a story line, and the layout shift and
-        // Commit below are skipped.
+        // On level 10 the mode text is overwritten with a story line, and the layout shift below
+        // is skipped.
         if (GameManager.instance.level == 10)
         {
             desc.text = "After smashing alot of bonnie minions,\nanother creepy guy appeared...";
@@ -336,7 +336,7 @@ public class GB_nextvar : GameButton {
             // Translate moves by this amount again on every call, so calling this twice keeps
             // shifting the text left.
             desc.transform.Translate(-240, 0, 0);
-            desc.Commit();
         }
+        desc.Commit();
 	}
 }

@@ -76,7 +76,7 @@ public class GB_tip : GameButton {
         desc.anchor = TextAnchor.MiddleLeft;
         // Unlike Translate, setting x to -240 is absolute, so repeated calls do not drift.
         desc.transform.localPosition = new Vector3(-240, desc.transform.localPosition.y, desc.transform.localPosition.z);
-        
+        desc.Commit();
     }
 
     public void PreviousTip()

@@ -100,6 +100,22 @@ public class LevelFlowTests : MenuFlowTest
 		Assert.Contains("Icy surfaces make you slip and can\n^1freeze^0 you solid!|Slipery - 64x64", shown);
 	}
 
+	[Fact]
+	public void OnOuyaTheTipsPanelShowsATipAtOnce()
+	{
+		new GameObject("OuyaGameObject");
+		Level(1, 0, 1);
+		GameObject b = Box("tips", null, 0, 0);
+		GB_tip tip = b.AddComponent<GB_tip>();
+		tip.tiplist = new List<string>();
+		tip.tipiconlist = new List<string>();
+		tip.desc = Text(b);
+		tip.descIcon = Sprite(Obj("icon", b), "Porco Dodge 72x61", "criticon");
+		Engine.Frame();
+		Assert.Equal(tip.tiplist[tip.rand], tip.desc.shownText);
+		Assert.Equal(tip.tipiconlist[tip.rand], Shown(tip.descIcon));
+	}
+
 	tk2dTextMesh label;
 
 	// Wins the level; the level-complete panel with its next button shows a second later.
@@ -158,6 +174,15 @@ public class LevelFlowTests : MenuFlowTest
 		Assert.Equal(asked, Application.requestedLevel);
 		Assert.Equal(scene, SaveManager.instance.sceneToLoad);
 		Assert.Equal(scene == "movingmenu" ? 1 : 0, PlayerPrefs.GetInt("goBuy"));
+	}
+
+	[Fact]
+	public void LevelTenCompleteTellsTheStoryInsteadOfTheNextMode()
+	{
+		Save();
+		GB_nextvar n = Complete(10, 1, 1, "");
+		Tap(n.gameObject);
+		Assert.Equal("After smashing alot of bonnie minions,\nanother creepy guy appeared...", n.desc.shownText);
 	}
 
 	[Fact]
