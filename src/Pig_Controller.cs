@@ -156,6 +156,11 @@ public class Pig_Controller : BaseChar
 				if(instakill==false)
 					hitCooldown = Time.time + hitCooldownTime;
 			
+				// The running colour tween is finished first so the new red tint is not
+				// overwritten by an older fade.
+				if(ht != null)
+					ht.Complete();
+				
 				if(fsm.currStateStr() == "S_PigS1_Defend")
 				{
 					//si ataco desde d√≥nde no me estoy defendiendo, pierdo vida
@@ -184,11 +189,6 @@ public class Pig_Controller : BaseChar
 					KillMe();
 					return;
 				}
-				
-				// The running colour tween is finished first so the new red tint is not
-				// overwritten by an older fade.
-				if(ht != null)
-					ht.Complete();
 				
 				StartCoroutine(GetHit());
 				

@@ -39,7 +39,7 @@ public class S_PigN_Trans : I_State
 	public void exit()
 	{
         owner.sprtHandler.rotateSprite = false;
-   
+        owner.aniSprite.AnimationCompleted = null;
 	}
 
     private void onComplete(tk2dSpriteAnimator sprite, tk2dSpriteAnimationClip clip)

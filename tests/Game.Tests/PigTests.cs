@@ -185,6 +185,19 @@ public class PigTests : FightTest
 	}
 
 	[Fact]
+	public void ATooWeakTransformIsNotFinishedLaterWhenTheSecondIdleClipEnds()
+	{
+		pig.willpower = 20;
+		Engine.Frame();
+		l.Tap(l.transformButton);
+		Assert.True(RunUntil(() => State(pig) == "S_PigN_Idle2", 12f));
+		Engine.Run(3f);
+		Assert.StartsWith("S_PigN_", State(pig));
+		Assert.False(pig.transformed);
+		Assert.Equal(1f, l.music.MscSRC.volume);
+	}
+
+	[Fact]
 	public void IceBuildsToFrozenMeleeChipsItAndAtZeroThePigThaws()
 	{
 		pig.S_iced = true;
@@ -308,6 +321,21 @@ public class PigTests : FightTest
 		Engine.Run(0.6f);
 		pig.ReactAttack(Vector3.right, 0, 50, 0, 0, pig.gameObject);
 		Assert.Equal(950f, pig.health);
+	}
+
+	[Fact]
+	public void TransformedPigFlashesRedOnAHitWhileThePreviousFlashStillFades()
+	{
+		pig.willpower = 400;
+		Engine.Frame();
+		l.Tap(l.transformButton);
+		Assert.True(RunUntil(() => pig.transformed));
+		Hit(pig, 10);
+		Engine.Run(0.6f);
+		Hit(pig, 10);
+		Engine.Run(0.1f);
+		Assert.Equal(980f, pig.health);
+		Assert.True(pig.aniSprite.Sprite.color.g < 0.5f, "" + pig.aniSprite.Sprite.color);
 	}
 
 	[Fact]
