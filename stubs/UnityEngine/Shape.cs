@@ -64,18 +64,25 @@ namespace UnityEngine
 			float best = Math.Min(Distance(p), Distance(q));
 			for (int axis = 0; axis < 3; axis++)
 			{
-				int i = (axis + 1) % 3, j = (axis + 2) % 3;
 				for (int k = 0; k < 4; k++)
 				{
-					Vector3 e0 = min, e1;
-					e0[i] = (k & 1) == 0 ? min[i] : max[i];
-					e0[j] = (k & 2) == 0 ? min[j] : max[j];
-					e1 = e0;
-					e1[axis] = max[axis];
+					Vector3 e0, e1;
+					Edge(axis, k, out e0, out e1);
 					best = Math.Min(best, SegmentDistance(p, q, e0, e1));
 				}
 			}
 			return best;
+		}
+
+		// One of the four edges of the box that run along axis.
+		void Edge(int axis, int k, out Vector3 e0, out Vector3 e1)
+		{
+			int i = (axis + 1) % 3, j = (axis + 2) % 3;
+			e0 = min;
+			e0[i] = (k & 1) == 0 ? min[i] : max[i];
+			e0[j] = (k & 2) == 0 ? min[j] : max[j];
+			e1 = e0;
+			e1[axis] = max[axis];
 		}
 
 		public static float SegmentDistance(Vector3 p1, Vector3 q1, Vector3 p2, Vector3 q2)
@@ -188,14 +195,10 @@ namespace UnityEngine
 					slab.max[axis] += sr;
 					float t;
 					if (slab.Clip(o, d, float.PositiveInfinity, out t) && t < best) best = t;
-					int i = (axis + 1) % 3, j = (axis + 2) % 3;
 					for (int k = 0; k < 4; k++)
 					{
-						Vector3 e0 = min, e1;
-						e0[i] = (k & 1) == 0 ? min[i] : max[i];
-						e0[j] = (k & 2) == 0 ? min[j] : max[j];
-						e1 = e0;
-						e1[axis] = max[axis];
+						Vector3 e0, e1;
+						Edge(axis, k, out e0, out e1);
 						CapsuleEntry(o, d, e0, e1, sr, ref best);
 					}
 				}
