@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
 /// One per level: the level's settings, the button requests the pig's states read, the influence
@@ -56,6 +57,7 @@ public class GameManager : MonoBehaviour
 	void Awake()
 	{
 		_instance = this;
+		Time.timeScale = 1f;
 		PigMap = new InfluenceMap(32, 32);
 		if (corpos == null)
 			corpos = new GameObject("corpos");
@@ -201,13 +203,25 @@ public class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// The normal pig's special attack: calls in the Sucatas helper beside the pig for sucatasTime
-	/// seconds.
+	/// seconds. While he stands the live enemies ignore the pig, as one coming out of its portal does.
 	/// </summary>
 	public IEnumerator Sucatas()
 	{
 		GameObject helper = CommonScripts.CreateObjectFromResource("AI/Sucatas", player.transform.position + sucatasOffset, player.transform.rotation);
+		Dictionary<BaseChar, float> stalled = new Dictionary<BaseChar, float>();
+		foreach (BaseChar c in FindObjectsOfType(typeof(BaseChar)))
+		{
+			if (c != player && c.aggroRange > 0)
+			{
+				stalled[c] = c.aggroRange;
+				c.aggroRange = 0;
+			}
+		}
 		yield return new WaitForSeconds(sucatasTime);
 		if (helper != null)
 			Destroy(helper);
+		foreach (KeyValuePair<BaseChar, float> e in stalled)
+			if (e.Key != null)
+				e.Key.aggroRange = e.Value;
 	}
 }

@@ -45,6 +45,12 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (!ReferenceEquals(obj, null)) Engine.ScheduleDestroy(obj, t); }
 
+		// The scripts of that type on live, active objects.
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			return Engine.behaviours.FindAll(b => !b.destroyed && b.owner.inScene && type.IsInstanceOfType(b)).ToArray();
+		}
+
 		// Scenes are never unloaded here, so nothing needs keeping.
 		public static void DontDestroyOnLoad(Object target) { }
 	}

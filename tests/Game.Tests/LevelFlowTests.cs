@@ -50,6 +50,26 @@ public class LevelFlowTests : MenuFlowTest
 	}
 
 	[Fact]
+	public void ALevelRetriedFromThePausePanelStartsWithTimeRunning()
+	{
+		GameManager gm = Level(1, 1, 1);
+		gm.pausePanel = Obj("pause panel");
+		GameObject retry = Box("retry", gm.pausePanel, 0, 0);
+		retry.AddComponent<GB_retry>();
+		gm.pausePanel.SetActive(false);
+		GB_pause pause = Box("pause", null, -500, 300).AddComponent<GB_pause>();
+		Engine.Frame();
+		Tap(pause.gameObject);
+		Tap(retry);
+		Assert.Equal("0", Application.requestedLevel);
+
+		Manager(1, 1, 1);
+		float t = Time.time;
+		Engine.Frame();
+		Assert.True(Time.time > t);
+	}
+
+	[Fact]
 	public void SoundButtonStartsMutedOnANewInstallThenUnmutesAndMutesStoringTheChoice()
 	{
 		Save();

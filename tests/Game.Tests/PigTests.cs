@@ -110,17 +110,26 @@ public class PigTests : FightTest
 	}
 
 	[Fact]
-	public void NormalSpecialCallsSucatasWithTheButtonDarkUntilItsCooldownEnds()
+	public void NormalSpecialCallsSucatasWhoStallsTheEnemiesWithTheButtonDarkUntilItsCooldownEnds()
 	{
+		BR_Controller ranger = l.Spawn(l.boneRanger, new Vector3(800, 0, 0));
 		Engine.Frame();
+		Assert.True(RunUntil(() => ranger.aggroRange > 0));
 		l.Tap(l.special);
 		Engine.Frame();
 		GameObject helper = GameObject.Find("Sucatas(Clone)");
 		Assert.NotNull(helper);
 		Assert.Equal(pig.transform.position + l.gm.sucatasOffset, helper.transform.position);
 		Assert.Equal(Color.black, l.special.thissprt.Sprite.color);
-		Engine.Run(5f);
+		Engine.Run(0.5f);
+		float x = ranger.transform.position.x;
+		Engine.Run(4.4f);
+		Assert.Equal(x, ranger.transform.position.x, 0);
+		Assert.Equal("S_BR_Idle", State(ranger));
+		Engine.Run(0.1f);
 		Assert.Null(GameObject.Find("Sucatas(Clone)"));
+		Engine.Run(1f);
+		Assert.True(ranger.transform.position.x < x - 50f);
 		l.Tap(l.special);
 		Assert.Null(GameObject.Find("Sucatas(Clone)"));
 		Engine.Run(5f);
