@@ -351,9 +351,9 @@ public class Selector : MonoBehaviour
 		else
 			count += side;
 		
-		// Skipping only wraps at the top; moving left over locked levels down past 0 throws. With
-		// every level locked it never ends.
-		while(LevelSelector.instance.levels[count].GetComponent<ButtonLevel>().locked)
+		// Skips locked and unbought levels, wrapping only at the top; moving left over them down past
+		// 0 throws. With every level skipped it never ends.
+		while(LevelSelector.instance.levels[count].GetComponent<ButtonLevel>().locked || !LevelSelector.instance.levels[count].GetComponent<ButtonLevel>().levelBought)
 		{
 			count += side;
 			if(count == LevelSelector.instance.levels.Count)

@@ -44,6 +44,7 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		[NonSerialized] internal bool awoken, started, startQueued, enableSent;
+		[NonSerialized] internal int enabledPass;
 
 		internal override void Attached() { Engine.behaviours.Add(this); }
 

@@ -27,7 +27,7 @@ namespace UnityEngine
 		internal static double now, fixedNow, realNow;
 		internal static float delta;
 		internal static bool inFixed;
-		internal static int frame;
+		internal static int frame, pass;
 		static Collider mouseDownCollider;
 
 		class Invocation
@@ -180,6 +180,7 @@ namespace UnityEngine
 				if (mb.enabled && !mb.enableSent)
 				{
 					mb.enableSent = true;
+					mb.enabledPass = pass;
 					Send(mb, "OnEnable", null);
 				}
 				else if (!mb.enabled && mb.enableSent)
@@ -220,11 +221,13 @@ namespace UnityEngine
 			}
 		}
 
+		// A script enabled or activated during a pass waits for the next one.
 		static void Broadcast(string message)
 		{
+			pass++;
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 			{
-				if (mb.destroyed || !mb.started || !mb.enabled) continue;
+				if (mb.destroyed || !mb.started || !mb.enabled || mb.enabledPass == pass) continue;
 				MethodInfo m = FindMethod(mb.GetType(), message);
 				if (m == null || !mb.owner.inScene) continue;
 				Call(mb, m, message, null);

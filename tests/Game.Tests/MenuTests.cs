@@ -379,20 +379,29 @@ public class MenuTests : MenuFlowTest
 		Assert.True(HasVortex(Mode(2, 3)));
 	}
 
-	[Fact]
-	public void GamepadOpensALevelSkipsALockedModeAndStartsTheSelectedOne()
+	// The world menu on OUYA: a Selector over the level grid, and one on each level's panel of modes.
+	void GamepadWorld(int levelCount)
 	{
 		new GameObject("OuyaGameObject");
-		PlayerPrefs.SetString("0levels", Slots(10, 0));
-		PlayerPrefs.SetString("1locked", Slots(100, 0, 2));
-		World(1);
+		World(levelCount);
 		Selector grid = levels[0].transform.parent.gameObject.AddComponent<Selector>();
 		grid.defaultLevel = levels[0].GetComponent<ButtonLevel>();
 		grid.buttonMatrix = new[] { new Row { element = levels.ToArray() } };
-		Selector modes = panels[0].AddComponent<Selector>();
-		modes.defaultButton = Mode(1, 1).GetComponent<ButtonControl>();
-		modes.buttonMatrix = new[] { new Row { element = new[] { Mode(1, 1), Mode(1, 2), Mode(1, 3) } } };
+		for (int l = 1; l <= levelCount; l++)
+		{
+			Selector modes = panels[l - 1].AddComponent<Selector>();
+			modes.defaultButton = Mode(l, 1).GetComponent<ButtonControl>();
+			modes.buttonMatrix = new[] { new Row { element = new[] { Mode(l, 1), Mode(l, 2), Mode(l, 3) } } };
+		}
 		Engine.Run(0.6f);
+	}
+
+	[Fact]
+	public void GamepadOpensALevelSkipsALockedModeAndStartsTheSelectedOne()
+	{
+		PlayerPrefs.SetString("0levels", Slots(10, 0));
+		PlayerPrefs.SetString("1locked", Slots(100, 0, 2));
+		GamepadWorld(1);
 
 		Pad(OuyaController.BUTTON_O);
 		Engine.Frame();
@@ -412,15 +421,10 @@ public class MenuTests : MenuFlowTest
 	[Fact]
 	public void GamepadShouldersSkipALockedLevelAndAGoesBackThenToTheMainMenu()
 	{
-		new GameObject("OuyaGameObject");
 		GlobalStore.instance.testOwned.Add("buy_game2");
 		PlayerPrefs.SetString("0levels", Slots(10, 0));
 		PlayerPrefs.SetString("1locked", Slots(100, 0, 20));
-		World(3);
-		Selector grid = levels[0].transform.parent.gameObject.AddComponent<Selector>();
-		grid.defaultLevel = levels[0].GetComponent<ButtonLevel>();
-		grid.buttonMatrix = new[] { new Row { element = levels.ToArray() } };
-		Engine.Run(0.6f);
+		GamepadWorld(3);
 
 		Pad(OuyaController.BUTTON_O);
 		Assert.True(panels[0].activeSelf);
@@ -435,6 +439,20 @@ public class MenuTests : MenuFlowTest
 		Pad(OuyaController.BUTTON_A);
 		Engine.Run(0.4f);
 		Assert.Equal("mainmenu", Application.requestedLevel);
+	}
+
+	[Fact]
+	public void UnboughtGamepadShouldersPassOverUnboughtAndLockedLevelsBackToLevelOne()
+	{
+		PlayerPrefs.SetString("0levels", Slots(10, 0));
+		PlayerPrefs.SetString("1locked", Slots(100, 0, 2, 12));
+		GamepadWorld(3);
+
+		Pad(OuyaController.BUTTON_O);
+		Pad(OuyaController.BUTTON_R1);
+		Assert.Equal(new[] { true, false, false }, panels.Select(p => p.activeSelf));
+		Pad(OuyaController.BUTTON_L1);
+		Assert.Equal(new[] { true, false, false }, panels.Select(p => p.activeSelf));
 	}
 
 	MB_SelectMode OldMode(int level, int variable)
