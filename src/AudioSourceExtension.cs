@@ -49,9 +49,10 @@ public static class AudioSourceExtension {
 			float defaultVolume = audioSource.volume;
 			audioSource.playClip(audioClip);
 			// Fade starts duration seconds before the clip ends, e.g. a 10 s clip with 2 s fade
-			// starts fading at 8 s; a fade longer than the clip starts at 0.
+			// starts fading at 8 s; a fade longer than the clip starts at 0, and one of 0 when the
+			// clip stops.
 			float startFadeTime = Mathf.Max(0.0f, audioClip.length - duration);
-			while(audioSource.time < startFadeTime)
+			while(audioSource.time < startFadeTime && audioSource.isPlaying)
 			{ yield return null; }
 			
 			if(onFadeOut != null) { onFadeOut(); }

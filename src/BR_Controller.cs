@@ -28,6 +28,8 @@ public class BR_Controller : BaseChar
     public AudioClip hideSFX;
 
     public int throwmisses;
+    // Counts the Hide runs, so only the latest one shows the boss again.
+    private int hideRun;
 
     private float timeToStop;
     private float dmgMult;
@@ -132,8 +134,8 @@ public class BR_Controller : BaseChar
           }
           else
           {
-              // Each hit below the flee threshold starts another Hide coroutine, so several can
-              // overlap and each sets hide back to false when it ends.
+              // Each hit below the flee threshold starts another Hide coroutine; only the last
+              // one shows the boss again.
               if (health < maxHealth * fleePercHealth)
               {
                   StartCoroutine(Hide());
@@ -161,6 +163,7 @@ public class BR_Controller : BaseChar
     /// </summary>
     public IEnumerator Hide()
     {
+        int run = ++hideRun;
         hide = true;
         tweenTime = 3.0f;
         ChangeColor(alphaTint, 3.0f);
@@ -168,6 +171,8 @@ public class BR_Controller : BaseChar
         HB.fadeTime = tweenTime;
         yield return new WaitForSeconds(tweenTime);
         yield return new WaitForSeconds(hidetime);
+        if (run != hideRun)
+            yield break;
         ChangeColor(Color.white , 0.2f);
         yield return new WaitForSeconds(tweenTime);
         HB.stayTime = 3.0f;

@@ -140,7 +140,8 @@ public class CutsceneControl : MonoBehaviour {
 
         }
 
-        SaveManager.instance.sceneToLoad = temp;
+        if (SaveManager.instance != null)
+            SaveManager.instance.sceneToLoad = temp;
         // Always goes through the loading scene, which reads sceneToLoad.
         Application.LoadLevel("loading");
     }

@@ -49,9 +49,8 @@ public class EnemyDeal : MonoBehaviour {
 			   
 			BaseChar bc2 = other.attachedRigidbody.gameObject.GetComponent<BaseChar>();
 			
-				// bc is dereferenced here, so it must be assigned even though it is null-checked
-				// below.
-				bc2.ReactAttack(str_direction,  pushDistance, dmgDeal, staggerAmount, 0, bc.gameObject);
+				// Without an owner the hitbox itself is the attacker.
+				bc2.ReactAttack(str_direction,  pushDistance, dmgDeal, staggerAmount, 0, bc != null ? bc.gameObject : gameObject);
 			// Zero keeps whatever cooldown ReactAttack set.
 			if(changeCooldown != 0)
 			{

@@ -40,7 +40,7 @@ public class MB_SelectMode : MenuButton {
                 {
 					// A mode unlocks once its running number is within ten of the win count, or
 					// when the matching world 0 entry is set.
-					if(managerValues <= (SaveManager.instance.numberwins+10) || SaveManager.instance.D0levels[dimension-1] != 0){
+					if(managerValues <= (SaveManager.instance.numberwins+10) || SaveManager.instance.D0levels[variable-1] != 0){
                     AnimSpr.Play("D1MedalBase");
 					}else{
 						AnimSpr.Play("D1Lock");

@@ -69,9 +69,8 @@ using UnityEngine;
 			GB_specialattack.instance.aoe=Time.time;
 			GB_specialattack.instance.RunAoe();
 			
-			// Idle and Move only require willpower >= cost, so when willpower equals the cost
-			// exactly the animation still plays but this check fails and no shockwave happens.
-			if(owner.willpower - owner.PS1wpCostAOE > 0)
+			// Idle and Move only require willpower >= cost, and so does the shockwave.
+			if(owner.willpower - owner.PS1wpCostAOE >= 0)
 			{
 				owner.willpower -= owner.PS1wpCostAOE * GameManager.instance.willpowerMultiplier;
 								
@@ -409,7 +408,10 @@ using UnityEngine;
 			owner.aniSprite.AnimationCompleted = onComplete;
 		}
 		public void execute(){}
-		public void exit(){}
+		public void exit()
+		{
+			owner.aniSprite.AnimationCompleted = null;
+		}
 		
 		void onComplete(tk2dSpriteAnimator sprite,tk2dSpriteAnimationClip clip)
 		{			

@@ -58,6 +58,7 @@ public class S_PigN_Detrans : I_State
 	{
         owner.sprtHandler.rotateSprite = false;
         owner.transformed = false;
+        owner.aniSprite.AnimationCompleted = null;
 	}
 
     /// <summary>

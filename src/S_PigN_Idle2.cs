@@ -41,6 +41,7 @@ public class S_PigN_Idle2 : I_State
 	public void exit()
 	{
         owner.sprtHandler.rotateSprite = false;
+        owner.aniSprite.AnimationEventTriggered = null;
 	}
 
     private void onEvent(tk2dSpriteAnimator sprite, tk2dSpriteAnimationClip clip, int frameNum)

@@ -40,7 +40,7 @@ public class S_PigN_ReactHit : I_State
 
 	public void exit()
 	{
-        
+        owner.aniSprite.AnimationCompleted = null;
 	}
 
     private void onComplete(tk2dSpriteAnimator sprite, tk2dSpriteAnimationClip clip)

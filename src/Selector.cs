@@ -91,7 +91,7 @@ public class Selector : MonoBehaviour
 				{
 					selectedBuy.Press();
 				}
-				else
+				else if(selectedLevel != null)
 				{
 					SelectLevel();
 				}
@@ -216,13 +216,12 @@ public class Selector : MonoBehaviour
 			{
 				if(matrixPos.x == 0)
 				{
-					// Uses the old row's length as the new column, so uneven rows can index past
-					// the end.
-					matrixPos.x = buttonMatrix[(int)matrixPos.y].element.Length - 1;
+					// Goes to the end of the row above, so uneven rows stay in range.
 					if(matrixPos.y == 0)
 						matrixPos.y = buttonMatrix.Length - 1;
 					else
 						matrixPos.y -= 1;
+					matrixPos.x = buttonMatrix[(int)matrixPos.y].element.Length - 1;
 				}
 				else
 					matrixPos.x -= 1;

@@ -4,9 +4,10 @@ using Xunit;
 
 public class CutsceneTests : MenuFlowTest
 {
-	CutsceneControl Cutscene(bool prologue)
+	CutsceneControl Cutscene(bool prologue, bool save = true)
 	{
-		Save();
+		if (save)
+			Save();
 		Music();
 		CutsceneControl c = Obj("cutscene").AddComponent<CutsceneControl>();
 		c.skiptext = Obj("skip");
@@ -59,6 +60,14 @@ public class CutsceneTests : MenuFlowTest
 		Assert.Equal("loading", Application.requestedLevel);
 		Assert.Equal("d1l1var4", SaveManager.instance.sceneToLoad);
 		Assert.Equal("", SaveManager.instance.leveltoload);
+	}
+
+	[Fact]
+	public void WithNoSaveManagerASkipStillLoadsTheLoadingScene()
+	{
+		Cutscene(false, false);
+		AnyKey();
+		Assert.Equal("loading", Application.requestedLevel);
 	}
 
 	[Fact]

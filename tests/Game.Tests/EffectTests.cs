@@ -106,6 +106,14 @@ public class EffectTests : FightTest
 		Assert.False(src.isPlaying);
 		Assert.Equal("busy", src.clip.name);
 		Assert.Equal(new[] { 1, 1 }, new[] { faded, done });
+
+		// A fade of no length cuts the clip off at its end.
+		src.clip = null;
+		l.music.StartCoroutine(src.fadeOut(ArenaLevel.Sound("blip", 0.5f), 0f, () => faded++, () => done++));
+		Engine.Run(1f);
+		Assert.Equal(new[] { 2, 2 }, new[] { faded, done });
+		Assert.Null(src.clip);
+		Assert.Equal(0.8f, src.volume);
 	}
 
 	[Fact]

@@ -145,6 +145,21 @@ public class EnemyTests : FightTest
 	}
 
 	[Fact]
+	public void AHitboxWithoutAnOwnerHurtsThePigOnceAndGoesOut()
+	{
+		Engine.Frame();
+		GameObject hitbox = new GameObject("Hazard");
+		hitbox.transform.position = pig.transform.position;
+		SphereCollider reach = hitbox.AddComponent<SphereCollider>();
+		reach.isTrigger = true;
+		reach.radius = 40f;
+		hitbox.AddComponent<EnemyDeal>().dmgDeal = 30;
+		Engine.Frame();
+		Assert.Equal(1000f - 30f, pig.health);
+		Assert.False(hitbox.activeSelf);
+	}
+
+	[Fact]
 	public void AStaggeringCriticalBlowDoublesItsDamageAndABlowInsideTheHitCooldownIsIgnored()
 	{
 		BB_Controller bomb = l.Spawn(l.boneBomb, new Vector3(90, 0, 0));

@@ -455,6 +455,37 @@ public class MenuTests : MenuFlowTest
 		Assert.Equal(new[] { true, false, false }, panels.Select(p => p.activeSelf));
 	}
 
+	[Fact]
+	public void GamepadLeftFromTheStartOfARowGoesToTheEndOfAShorterRowAbove()
+	{
+		PlayerPrefs.SetString("0levels", Slots(10, 0));
+		GamepadWorld(1);
+		panels[0].GetComponent<Selector>().buttonMatrix = new[] { new Row { element = new[] { Mode(1, 1) } }, new Row { element = new[] { Mode(1, 2), Mode(1, 3) } } };
+
+		Pad(OuyaController.BUTTON_O);
+		Engine.Frame();
+		Pad(OuyaController.BUTTON_DPAD_DOWN);
+		Assert.True(HasVortex(Mode(1, 2)));
+		Pad(OuyaController.BUTTON_DPAD_LEFT);
+		Assert.True(HasVortex(Mode(1, 1)));
+		Assert.False(HasVortex(Mode(1, 2)));
+	}
+
+	[Fact]
+	public void GamepadOWithTheFirstLevelLockedSelectsNothingAndThrowsNothing()
+	{
+		PlayerPrefs.SetString("0levels", Slots(10, 0));
+		PlayerPrefs.SetString("1locked", Slots(100));
+		GamepadWorld(1);
+		System.IO.TextWriter stderr = System.Console.Error;
+		System.IO.StringWriter errors = new System.IO.StringWriter();
+		System.Console.SetError(errors);
+		try { Pad(OuyaController.BUTTON_O); }
+		finally { System.Console.SetError(stderr); }
+		Assert.Equal("", errors.ToString());
+		Assert.False(panels[0].activeSelf);
+	}
+
 	MB_SelectMode OldMode(int level, int variable)
 	{
 		GameObject b = Obj("mode " + level + "." + variable);
@@ -471,11 +502,14 @@ public class MenuTests : MenuFlowTest
 	[Fact]
 	public void OlderModeButtonsShowMedalOrLockAndSelectAddsVortexAndDescription()
 	{
+		// World 0's first mode is won, which opens mode 1 of every level.
+		PlayerPrefs.SetString("0levels", Slots(10, 0));
 		Save();
 		ModePrefabs();
-		MB_SelectMode open = OldMode(1, 1), shut = OldMode(2, 1);
+		MB_SelectMode open = OldMode(1, 1), matched = OldMode(3, 1), shut = OldMode(2, 2);
 		Engine.Frame();
 		Assert.Equal("D1MedalBase", open.GetComponent<tk2dAnimatedSprite>().CurrentClip.name);
+		Assert.Equal("D1MedalBase", matched.GetComponent<tk2dAnimatedSprite>().CurrentClip.name);
 		Assert.Equal("D1Lock", shut.GetComponent<tk2dAnimatedSprite>().CurrentClip.name);
 
 		open.Select();

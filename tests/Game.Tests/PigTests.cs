@@ -178,6 +178,10 @@ public class PigTests : FightTest
 		Assert.False(pig.transformed);
 		Assert.Same(pig.basePig, pig.GetComponent<tk2dSprite>().Collection);
 		Assert.True(RunUntil(() => State(pig) == "S_PigN_Idle", 1f));
+
+		// The turn back's finished clip does not cut the second idle short.
+		Assert.True(RunUntil(() => State(pig) == "S_PigN_Idle2", 10f));
+		Assert.False(RunUntil(() => State(pig) != "S_PigN_Idle2", 4f));
 	}
 
 	[Fact]
@@ -310,6 +314,44 @@ public class PigTests : FightTest
 		Assert.True(pig.transform.position.x < -5f);
 		Engine.Run(0.4f);
 		Assert.Equal("S_PigN_Idle", State(pig));
+
+		// The reaction's finished clip does not cut the second idle short.
+		Assert.True(RunUntil(() => State(pig) == "S_PigN_Idle2", 10f));
+		Assert.False(RunUntil(() => State(pig) != "S_PigN_Idle2", 4f));
+	}
+
+	[Fact]
+	public void TransformedPigKeepsGuardingAfterAHitReactionWhenItsGuardClipEnds()
+	{
+		Array.Find(pig.specialPigAnim.clips, c => c.name == "def_R").wrapMode = tk2dSpriteAnimationClip.WrapMode.Once;
+		pig.willpower = 400;
+		Engine.Frame();
+		l.Tap(l.transformButton);
+		Assert.True(RunUntil(() => pig.transformed));
+		pig.ReactAttack(Vector3.left, 10, 50, 100, 0, pig.gameObject);
+		Assert.Equal("S_PigS1_ReactHit", State(pig));
+		Assert.True(RunUntil(() => State(pig) == "S_PigS1_Idle", 1f));
+		l.Press(l.defend);
+		Assert.True(RunUntil(() => State(pig) == "S_PigS1_Defend", 0.1f));
+		Assert.False(RunUntil(() => State(pig) != "S_PigS1_Defend", 1f));
+	}
+
+	[Fact]
+	public void AFrozenSwingAfterTheSecondIdlePlaysAtItsOwnSpeed()
+	{
+		Engine.Frame();
+		Assert.True(RunUntil(() => State(pig) == "S_PigN_Idle2", 10f));
+		Engine.Key(true);
+		Engine.Frame();
+		Engine.Key(false);
+		Assert.Equal("S_PigN_Idle", State(pig));
+		pig.S_iced = true;
+		Assert.True(RunUntil(() => pig.frozen, 3f));
+		Engine.Run(1f);
+		l.Press(l.attack);
+		Assert.True(RunUntil(() => State(pig) == "S_PigN_Melee", 0.1f));
+		l.Release(l.attack);
+		Assert.True(RunUntil(() => State(pig) == "S_PigN_Idle", 0.7f));
 	}
 
 	[Fact]
