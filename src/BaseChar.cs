@@ -367,14 +367,14 @@ public class BaseChar : MonoBehaviour {
 		// The enemy starts invisible and with zero aggro range so it ignores the player until the
 		// portal effect and timeToReact have passed.
 		aniSprite.Sprite.color = alphaTint;
-		float temp = aggroRange;
+		float savedAggroRange = aggroRange;
 		aggroRange = 0;
 		CommonScripts.CreateObjectFromResource("AI/portal", thisTransform.position + new Vector3(0, 50, 0), Quaternion.Euler(15,290,0));
 		yield return new WaitForSeconds(1);
 		ChangeColor(Color.white,2);
 		audioSRC.PlayOneShot(spawnSFX);
 		yield return new WaitForSeconds(timeToReact);
-		aggroRange = temp;
+		aggroRange = savedAggroRange;
 	}
 		
 	public virtual void Unfreeze()

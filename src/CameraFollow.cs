@@ -42,15 +42,15 @@ public class CameraFollow : MonoBehaviour {
 		tk2dCamera tk = GetComponent<tk2dCamera>();
 		
 		// World width of one screen pixel, measured across 1000 pixels to reduce rounding.
-		float pixelt = (GetComponent<Camera>().ScreenToWorldPoint(new Vector3(1000,0,0)).x 
+		float pixelWorldWidth = (GetComponent<Camera>().ScreenToWorldPoint(new Vector3(1000,0,0)).x 
 			              - GetComponent<Camera>().ScreenToWorldPoint(new Vector3(0,0,0)).x) * 0.001f;
 		
 		// Shrink the bounds by half a screen width so the view edge, not the centre, stops at the
 		// level edge.
-		if(Mathf.Abs(right - left) >= pixelt * tk.TargetResolution.x)
+		if(Mathf.Abs(right - left) >= pixelWorldWidth * tk.TargetResolution.x)
 		{
-			left = left + (int)(pixelt * tk.TargetResolution.x * 0.5f);
-			right = right - (int)(pixelt * tk.TargetResolution.x * 0.5f);
+			left = left + (int)(pixelWorldWidth * tk.TargetResolution.x * 0.5f);
+			right = right - (int)(pixelWorldWidth * tk.TargetResolution.x * 0.5f);
 		}
 		else
 		{

@@ -11,7 +11,7 @@ public class CientistaKick : MonoBehaviour {
 	public int dmgDeal;
 	public int staggerAmount;
 	public float hazardCooldown;
-	Vector3 temp;
+	Vector3 pushDirection;
 	public tk2dSprite thisSprt;
 	
 	public float interval;
@@ -67,14 +67,14 @@ public class CientistaKick : MonoBehaviour {
 		if (other.gameObject.tag == "Player")
 		{
 			
-			temp = other.transform.position - transform.position;
+			pushDirection = other.transform.position - transform.position;
 			
-			temp.Normalize();
+			pushDirection.Normalize();
 			// Push only horizontally; y is dropped after normalising, so the push shrinks when the
 			// offset has a vertical part.
-			temp.y = 0;
-			str_direction = temp;
-			other.attachedRigidbody.AddForce(temp * pushDistance* other.attachedRigidbody.drag,ForceMode.VelocityChange);
+			pushDirection.y = 0;
+			str_direction = pushDirection;
+			other.attachedRigidbody.AddForce(pushDirection * pushDistance* other.attachedRigidbody.drag,ForceMode.VelocityChange);
 			
 			 
 			//pushback
@@ -84,7 +84,7 @@ public class CientistaKick : MonoBehaviour {
 			// and hit sound above happen on every entry.
 			if(bc.hitCooldown < Time.time)
 			{
-				bc.ReactAttack(temp,  0, dmgDeal, 0, 0, gameObject);
+				bc.ReactAttack(pushDirection,  0, dmgDeal, 0, 0, gameObject);
 				thisSprt.SetSprite("Cientista Kick");
 				MusicManager.instance.MscSRC.PlayOneShot(kickSFX);
 				// Hold the kick sprite for one second before the idle animation resumes.
@@ -99,22 +99,22 @@ public class CientistaKick : MonoBehaviour {
 	{
 		if (other.gameObject.tag == "Player")
 		{
-			temp = other.transform.position - transform.position;
-			temp.Normalize();
-			temp.y = 0;
-			str_direction = temp;
+			pushDirection = other.transform.position - transform.position;
+			pushDirection.Normalize();
+			pushDirection.y = 0;
+			str_direction = pushDirection;
 			
 			//pushback
 			BaseChar bc = other.gameObject.transform.parent.GetComponent<BaseChar>();
 			if(bc.hitCooldown < Time.time)
 			{
-				bc.ReactAttack(temp,  0, dmgDeal, 0, 0, gameObject);
+				bc.ReactAttack(pushDirection,  0, dmgDeal, 0, 0, gameObject);
 				thisSprt.SetSprite("Cientista Kick");
 				interval = Time.time + 1;
 				bc.hitCooldown = Time.time + hazardCooldown;
 				MusicManager.instance.MscSRC.PlayOneShot(kickSFX);
 				// Impulse scaled by mass gives the same velocity change as the push on entry.
-				other.attachedRigidbody.AddForce(temp * other.attachedRigidbody.mass * pushDistance * other.attachedRigidbody.drag,ForceMode.Impulse);
+				other.attachedRigidbody.AddForce(pushDirection * other.attachedRigidbody.mass * pushDistance * other.attachedRigidbody.drag,ForceMode.Impulse);
 				bc.audioSRC.PlayOneShot(bc.hitSFX);
 			}
 			

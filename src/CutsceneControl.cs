@@ -128,20 +128,20 @@ public class CutsceneControl : MonoBehaviour {
 
         skiptext.SetActive(false);
         loadingText.SetActive(true);
-        string temp = loadlevel;
+        string scene = loadlevel;
 
 
         // A level queued in SaveManager takes priority over the inspector value and is cleared so
         // it is used only once.
         if (SaveManager.instance != null && SaveManager.instance.leveltoload.Length > 0)
         {
-            temp = SaveManager.instance.leveltoload;
+            scene = SaveManager.instance.leveltoload;
             SaveManager.instance.leveltoload = string.Empty;
 
         }
 
         if (SaveManager.instance != null)
-            SaveManager.instance.sceneToLoad = temp;
+            SaveManager.instance.sceneToLoad = scene;
         // Always goes through the loading scene, which reads sceneToLoad.
         Application.LoadLevel("loading");
     }

@@ -41,16 +41,16 @@ public class GB_defend : GameButton {
 		// seek is when the cooldown began, with -1 for none; the sequence jumps to the time
 		// already elapsed. For example seek 10, delay 3 at time 11 starts at 1 second; past 13 it
 		// jumps to the end.
-		float temp = 0;
+		float elapsed = 0;
 		if(seek == -1f)
-			temp = 0;
+			elapsed = 0;
 		else if (seek+delay < Time.time)
-			temp = delay;
+			elapsed = delay;
 		else if (seek < Time.time && Time.time < seek+delay )
-			temp = Time.time - seek;
+			elapsed = Time.time - seek;
 			
 		sht2.Play();
-		sht2.GoToAndPlay(temp);
+		sht2.GoToAndPlay(elapsed);
 		yield return new WaitForSeconds(0f);
 	}
 	

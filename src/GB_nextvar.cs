@@ -43,18 +43,18 @@ public class GB_nextvar : GameButton {
 	    }
 	    else if (GameManager.instance.level == 10)
 	    {
-	        var alla = 0;
+	        var modesWon = 0;
 	        // Sums the ten D1value slots 90..99, the block for level 10 under the (level - 1) * 10
 	        // layout used in OnPress.
 	        for (int i = 90; i < 100; i++)
 	        {
-	            alla += SaveManager.instance.D1value[i];
+	            modesWon += SaveManager.instance.D1value[i];
 	        }
 
-            Debug.Log(alla);
+            Debug.Log(modesWon);
 	        // At most one completed slot on a new win reroutes this button to the loading scene,
 	        // which then opens "d1ed".
-	        if (alla <= 1 && SaveManager.instance.newwin)
+	        if (modesWon <= 1 && SaveManager.instance.newwin)
 	        {
                 SaveManager.instance.sceneToLoad = "d1ed"; LevelName = "loading";
 	        }
@@ -162,15 +162,15 @@ public class GB_nextvar : GameButton {
             }
             else
             {
-                var alla = 0;
+                var modesWon = 0;
                 // Sums the ten D1value slots for the current level; level 3 covers indices 20..29.
                 for (int i = (GameManager.instance.level - 1)*10; i < (GameManager.instance.level - 1) * 10 + 10; i++) {
-                    alla += SaveManager.instance.D1value[i];
+                    modesWon += SaveManager.instance.D1value[i];
                 }
 
                 // All ten modes of this level done: show the clear effect and return, so the next
                 // press reaches step 2.
-                if (alla == 10)
+                if (modesWon == 10)
                 {
                     desc.text = string.Empty;
                     desc.Commit();

@@ -445,18 +445,18 @@ public class LevelSelector : MonoBehaviour
             StartCoroutine(SelectWorld(0, 0));
         } else if (!go.GetComponent<ButtonLevel>().locked) {
             levelSelected = go;
-            int a = 0;
+            int index = 0;
             // Finds the chosen level's index while hiding every level button; that same index
             // picks the mode panel to show.
             for (int i = 0; i < levels.Count; i++) {
                 if (levelSelected == levels[i]) {
-                    a = i;
+                    index = i;
                 }
                 levels[i].SetActive(false);
             }
 
             UnselectButton();
-            mods[a].SetActive(true);
+            mods[index].SetActive(true);
             gameObject.GetComponent<AudioSource>().PlayOneShot(SelectSFX);
         } else {
             gameObject.GetComponent<AudioSource>().PlayOneShot(BackSFX);

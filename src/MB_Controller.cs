@@ -93,13 +93,13 @@ public class S_MB_Idle : I_State
 	{
 		//pongo el frame de la animacion
 		//animacion actual
-		int currentFrame = owner.aniSprite.GetClipIdByName("idle_R");
+		int clipId = owner.aniSprite.GetClipIdByName("idle_R");
 		//aplico la animacion actual
 		owner.aniClip.fps = owner.randomIdleFPS;
-		owner.aniClip.frames = owner.aniSprite.Library.clips[currentFrame].frames;
-		owner.aniClip.loopStart = owner.aniSprite.Library.clips[currentFrame].loopStart;
-		owner.aniClip.name = owner.aniSprite.Library.clips[currentFrame].name;
-		owner.aniClip.wrapMode = owner.aniSprite.Library.clips[currentFrame].wrapMode;
+		owner.aniClip.frames = owner.aniSprite.Library.clips[clipId].frames;
+		owner.aniClip.loopStart = owner.aniSprite.Library.clips[clipId].loopStart;
+		owner.aniClip.name = owner.aniSprite.Library.clips[clipId].name;
+		owner.aniClip.wrapMode = owner.aniSprite.Library.clips[clipId].wrapMode;
 		
 		owner.sprtHandler.animPrefix = "idle";
 		owner.sprtHandler.rotateSprite = true;
@@ -143,13 +143,13 @@ public class S_MB_MoveToCell : I_State
 	{
 		//pongo el frame de la animacion
 		//animacion actual
-		int currentFrame = owner.aniSprite.GetClipIdByName("run_R");
+		int clipId = owner.aniSprite.GetClipIdByName("run_R");
 		//aplico la animacion actual
-		owner.aniClip.fps = owner.aniSprite.Library.clips[currentFrame].fps;
-		owner.aniClip.frames = owner.aniSprite.Library.clips[currentFrame].frames;
-		owner.aniClip.loopStart = owner.aniSprite.Library.clips[currentFrame].loopStart;
-		owner.aniClip.name = owner.aniSprite.Library.clips[currentFrame].name;
-		owner.aniClip.wrapMode = owner.aniSprite.Library.clips[currentFrame].wrapMode;
+		owner.aniClip.fps = owner.aniSprite.Library.clips[clipId].fps;
+		owner.aniClip.frames = owner.aniSprite.Library.clips[clipId].frames;
+		owner.aniClip.loopStart = owner.aniSprite.Library.clips[clipId].loopStart;
+		owner.aniClip.name = owner.aniSprite.Library.clips[clipId].name;
+		owner.aniClip.wrapMode = owner.aniSprite.Library.clips[clipId].wrapMode;
 		
 		owner.sprtHandler.animPrefix = "run";
 		owner.sprtHandler.rotateSprite = true;

@@ -23,13 +23,13 @@ using UnityEngine;
 		{	
 			//pongo el frame de la animacion
 			//animacion actual
-			int currentFrame = owner.aniSprite.GetClipIdByName("aoe_R");			
+			int clipId = owner.aniSprite.GetClipIdByName("aoe_R");			
 			//aplico la animacion actual
-			owner.aniClip.fps = owner.aniSprite.Library.clips[currentFrame].fps;
-			owner.aniClip.frames = owner.aniSprite.Library.clips[currentFrame].frames;
-			owner.aniClip.loopStart = owner.aniSprite.Library.clips[currentFrame].loopStart;
-			owner.aniClip.name = owner.aniSprite.Library.clips[currentFrame].name;
-			owner.aniClip.wrapMode = owner.aniSprite.Library.clips[currentFrame].wrapMode;
+			owner.aniClip.fps = owner.aniSprite.Library.clips[clipId].fps;
+			owner.aniClip.frames = owner.aniSprite.Library.clips[clipId].frames;
+			owner.aniClip.loopStart = owner.aniSprite.Library.clips[clipId].loopStart;
+			owner.aniClip.name = owner.aniSprite.Library.clips[clipId].name;
+			owner.aniClip.wrapMode = owner.aniSprite.Library.clips[clipId].wrapMode;
 			
 			owner.sprtHandler.animPrefix = "aoe";
 			owner.sprtHandler.rotateSprite = false;
@@ -118,13 +118,13 @@ using UnityEngine;
 		{	
 			//pongo el frame de la animacion
 			//animacion actual
-			int currentFrame = owner.aniSprite.GetClipIdByName("atk_R");			
+			int clipId = owner.aniSprite.GetClipIdByName("atk_R");			
 			//aplico la animacion actual
-			owner.aniClip.fps = owner.aniSprite.Library.clips[currentFrame].fps;
-			owner.aniClip.frames = owner.aniSprite.Library.clips[currentFrame].frames;
-			owner.aniClip.loopStart = owner.aniSprite.Library.clips[currentFrame].loopStart;
-			owner.aniClip.name = owner.aniSprite.Library.clips[currentFrame].name;
-			owner.aniClip.wrapMode = owner.aniSprite.Library.clips[currentFrame].wrapMode;
+			owner.aniClip.fps = owner.aniSprite.Library.clips[clipId].fps;
+			owner.aniClip.frames = owner.aniSprite.Library.clips[clipId].frames;
+			owner.aniClip.loopStart = owner.aniSprite.Library.clips[clipId].loopStart;
+			owner.aniClip.name = owner.aniSprite.Library.clips[clipId].name;
+			owner.aniClip.wrapMode = owner.aniSprite.Library.clips[clipId].wrapMode;
 			
 			owner.sprtHandler.animPrefix = "atk";
 			owner.sprtHandler.rotateSprite = true;
@@ -186,13 +186,13 @@ using UnityEngine;
 		{	
 			//pongo el frame de la animacion
 			//animacion actual
-			int currentFrame = owner.aniSprite.GetClipIdByName("def_R");			
+			int clipId = owner.aniSprite.GetClipIdByName("def_R");			
 			//aplico la animacion actual
-			owner.aniClip.fps = owner.aniSprite.Library.clips[currentFrame].fps;
-			owner.aniClip.frames = owner.aniSprite.Library.clips[currentFrame].frames;
-			owner.aniClip.loopStart = owner.aniSprite.Library.clips[currentFrame].loopStart;
-			owner.aniClip.name = owner.aniSprite.Library.clips[currentFrame].name;
-			owner.aniClip.wrapMode = owner.aniSprite.Library.clips[currentFrame].wrapMode;
+			owner.aniClip.fps = owner.aniSprite.Library.clips[clipId].fps;
+			owner.aniClip.frames = owner.aniSprite.Library.clips[clipId].frames;
+			owner.aniClip.loopStart = owner.aniSprite.Library.clips[clipId].loopStart;
+			owner.aniClip.name = owner.aniSprite.Library.clips[clipId].name;
+			owner.aniClip.wrapMode = owner.aniSprite.Library.clips[clipId].wrapMode;
 			
 			owner.sprtHandler.animPrefix = "def";
 			owner.sprtHandler.rotateSprite = true;
@@ -252,13 +252,13 @@ using UnityEngine;
 			
 			//pongo el frame de la animacion
 			//animacion actual
-			int currentFrame = owner.aniSprite.GetClipIdByName("idle_R");			
+			int clipId = owner.aniSprite.GetClipIdByName("idle_R");			
 			//aplico la animacion actual
-			owner.aniClip.fps = owner.aniSprite.Library.clips[currentFrame].fps;
-			owner.aniClip.frames = owner.aniSprite.Library.clips[currentFrame].frames;
-			owner.aniClip.loopStart = owner.aniSprite.Library.clips[currentFrame].loopStart;
-			owner.aniClip.name = owner.aniSprite.Library.clips[currentFrame].name;
-			owner.aniClip.wrapMode = owner.aniSprite.Library.clips[currentFrame].wrapMode;
+			owner.aniClip.fps = owner.aniSprite.Library.clips[clipId].fps;
+			owner.aniClip.frames = owner.aniSprite.Library.clips[clipId].frames;
+			owner.aniClip.loopStart = owner.aniSprite.Library.clips[clipId].loopStart;
+			owner.aniClip.name = owner.aniSprite.Library.clips[clipId].name;
+			owner.aniClip.wrapMode = owner.aniSprite.Library.clips[clipId].wrapMode;
 			
 			owner.sprtHandler.animPrefix = "idle";
 			owner.sprtHandler.rotateSprite = false;
@@ -313,13 +313,13 @@ using UnityEngine;
 		{	
 			//pongo el frame de la animacion
 			//animacion actual
-			int currentFrame = owner.aniSprite.GetClipIdByName("run_R");			
+			int clipId = owner.aniSprite.GetClipIdByName("run_R");			
 			//aplico la animacion actual
-			owner.aniClip.fps = owner.aniSprite.Library.clips[currentFrame].fps;
-			owner.aniClip.frames = owner.aniSprite.Library.clips[currentFrame].frames;
-			owner.aniClip.loopStart = owner.aniSprite.Library.clips[currentFrame].loopStart;
-			owner.aniClip.name = owner.aniSprite.Library.clips[currentFrame].name;
-			owner.aniClip.wrapMode = owner.aniSprite.Library.clips[currentFrame].wrapMode;
+			owner.aniClip.fps = owner.aniSprite.Library.clips[clipId].fps;
+			owner.aniClip.frames = owner.aniSprite.Library.clips[clipId].frames;
+			owner.aniClip.loopStart = owner.aniSprite.Library.clips[clipId].loopStart;
+			owner.aniClip.name = owner.aniSprite.Library.clips[clipId].name;
+			owner.aniClip.wrapMode = owner.aniSprite.Library.clips[clipId].wrapMode;
 			
 			owner.sprtHandler.animPrefix = "run";
 			owner.sprtHandler.rotateSprite = true;
@@ -391,13 +391,13 @@ using UnityEngine;
 		{	
 			//pongo el frame de la animacion
 			//animacion actual
-			int currentFrame = owner.aniSprite.GetClipIdByName("react_R");			
+			int clipId = owner.aniSprite.GetClipIdByName("react_R");			
 			//aplico la animacion actual
-			owner.aniClip.fps = owner.aniSprite.Library.clips[currentFrame].fps;
-			owner.aniClip.frames = owner.aniSprite.Library.clips[currentFrame].frames;
-			owner.aniClip.loopStart = owner.aniSprite.Library.clips[currentFrame].loopStart;
-			owner.aniClip.name = owner.aniSprite.Library.clips[currentFrame].name;
-			owner.aniClip.wrapMode = owner.aniSprite.Library.clips[currentFrame].wrapMode;
+			owner.aniClip.fps = owner.aniSprite.Library.clips[clipId].fps;
+			owner.aniClip.frames = owner.aniSprite.Library.clips[clipId].frames;
+			owner.aniClip.loopStart = owner.aniSprite.Library.clips[clipId].loopStart;
+			owner.aniClip.name = owner.aniSprite.Library.clips[clipId].name;
+			owner.aniClip.wrapMode = owner.aniSprite.Library.clips[clipId].wrapMode;
 			
 			owner.sprtHandler.animPrefix = "react";
 			owner.sprtHandler.rotateSprite = true;
@@ -435,13 +435,13 @@ using UnityEngine;
 		
 		public void enter()
 		{
-			int currentFrame = owner.aniSprite.GetClipIdByName("death");
+			int clipId = owner.aniSprite.GetClipIdByName("death");
 			
-			owner.aniClip.fps = owner.aniSprite.Library.clips[currentFrame].fps;
-			owner.aniClip.frames = owner.aniSprite.Library.clips[currentFrame].frames;
-			owner.aniClip.loopStart = owner.aniSprite.Library.clips[currentFrame].loopStart;
-			owner.aniClip.name = owner.aniSprite.Library.clips[currentFrame].name;
-			owner.aniClip.wrapMode = owner.aniSprite.Library.clips[currentFrame].wrapMode;
+			owner.aniClip.fps = owner.aniSprite.Library.clips[clipId].fps;
+			owner.aniClip.frames = owner.aniSprite.Library.clips[clipId].frames;
+			owner.aniClip.loopStart = owner.aniSprite.Library.clips[clipId].loopStart;
+			owner.aniClip.name = owner.aniSprite.Library.clips[clipId].name;
+			owner.aniClip.wrapMode = owner.aniSprite.Library.clips[clipId].wrapMode;
 			
 			owner.sprtHandler.animPrefix = "death";
 			owner.sprtHandler.rotateSprite = false; 			

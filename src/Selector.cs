@@ -305,20 +305,20 @@ public class Selector : MonoBehaviour
 		}
 		else if(!selectedLevel.locked)
 		{
-			int count = 0;
+			int index = 0;
 			for(int i = 0; i < LevelSelector.instance.levels.Count; i++)
 			{
 				if(selectedLevel.gameObject == LevelSelector.instance.levels[i])
 				{
-					count = i;
+					index = i;
 				}
 				LevelSelector.instance.levels[i].SetActive(false);
 			}
 			
 			// levels and mods are parallel lists; the chosen level's mod panel replaces the level
 			// grid.
-			LevelSelector.instance.levelSelected = LevelSelector.instance.mods[count].gameObject;
-			LevelSelector.instance.mods[count].SetActive(true);
+			LevelSelector.instance.levelSelected = LevelSelector.instance.mods[index].gameObject;
+			LevelSelector.instance.mods[index].SetActive(true);
 			
 			LevelSelector.instance.gameObject.GetComponent<AudioSource>().PlayOneShot(LevelSelector.instance.SelectSFX);
 		}
@@ -332,44 +332,44 @@ public class Selector : MonoBehaviour
 	{
 		UnselectLevels();
 		
-		int count = 0;
+		int index = 0;
 		for(int i = 0; i < LevelSelector.instance.levels.Count; i++)
 		{
 			if(selectedLevel.gameObject == LevelSelector.instance.levels[i])
 			{
-				count = i;
+				index = i;
 			}
 			LevelSelector.instance.levels[i].SetActive(false);
 		}
 		
 		// Wraps at both ends, e.g. with 6 levels, going left from 0 gives 5.
-		if((count + side) == LevelSelector.instance.levels.Count)
-			count = 0;
-		else if((count + side) < 0)
-			count = LevelSelector.instance.levels.Count - 1;
+		if((index + side) == LevelSelector.instance.levels.Count)
+			index = 0;
+		else if((index + side) < 0)
+			index = LevelSelector.instance.levels.Count - 1;
 		else
-			count += side;
+			index += side;
 		
 		// Skips locked and unbought levels, wrapping only at the top; moving left over them down past
 		// 0 throws. With every level skipped it never ends.
-		while(LevelSelector.instance.levels[count].GetComponent<ButtonLevel>().locked || !LevelSelector.instance.levels[count].GetComponent<ButtonLevel>().levelBought)
+		while(LevelSelector.instance.levels[index].GetComponent<ButtonLevel>().locked || !LevelSelector.instance.levels[index].GetComponent<ButtonLevel>().levelBought)
 		{
-			count += side;
-			if(count == LevelSelector.instance.levels.Count)
-				count = 0;
+			index += side;
+			if(index == LevelSelector.instance.levels.Count)
+				index = 0;
 		}
 		
 		selectedLevel.Unselect();
-		selectedLevel = LevelSelector.instance.levels[count].GetComponent<ButtonLevel>();
+		selectedLevel = LevelSelector.instance.levels[index].GetComponent<ButtonLevel>();
 		selectedLevel.Select();
 		
 		// Keeps the grid cursor in step, assuming every row has the length of row 0; e.g. index 7
 		// with 4 columns gives column 3, row 1.
-		matrixPos.x = count % buttonMatrix[0].element.Length;
-		matrixPos.y = (int)((float)count / (float)buttonMatrix[0].element.Length);
+		matrixPos.x = index % buttonMatrix[0].element.Length;
+		matrixPos.y = (int)((float)index / (float)buttonMatrix[0].element.Length);
 		
-		LevelSelector.instance.levelSelected = LevelSelector.instance.mods[count].gameObject;
-		LevelSelector.instance.mods[count].SetActive(true);
+		LevelSelector.instance.levelSelected = LevelSelector.instance.mods[index].gameObject;
+		LevelSelector.instance.mods[index].SetActive(true);
 		
 		LevelSelector.instance.gameObject.GetComponent<AudioSource>().PlayOneShot(LevelSelector.instance.SelectSFX);
 	}

@@ -20,17 +20,17 @@ public class SucatasRumble : MonoBehaviour {
 		if(Time.time > interval)
 		{
 			interval = Time.time + Random.Range(0f, 1f);
-			int temp = Random.Range(0, 2);
+			int frame = Random.Range(0, 2);
 			
-			if(temp == 1)
+			if(frame == 1)
 			{
 				// Sound plays only when the frame differs from the last one that made a sound, and
 				// never after a win.
-				if(temp != before && !GameManager.instance.win)
+				if(frame != before && !GameManager.instance.win)
 				{
 					asrc.pitch = Random.Range(0.7f, 1.1f);
 					asrc.PlayOneShot(SFX1);
-					before = temp;
+					before = frame;
 				}
 				
 				thisSprt.SetSprite("Sucatas_Anim_0000");
@@ -39,11 +39,11 @@ public class SucatasRumble : MonoBehaviour {
 			{
 				thisSprt.SetSprite("Sucatas_Anim_0001");
 				
-				if(temp != before && !GameManager.instance.win)
+				if(frame != before && !GameManager.instance.win)
 				{
 					asrc.pitch = Random.Range(0.8f, 1.3f);
 					asrc.PlayOneShot(SFX1);
-					before = temp;
+					before = frame;
 				}
 				
 			}

@@ -218,15 +218,15 @@ public class VarSurvival : MonoBehaviour
 
 		int snum = UnityEngine.Random.Range (0, spawnPoints.Count);
 		
-		BaseChar tmp = (BaseChar) Instantiate (enemyTypes [num], spawnPoints [snum].transform.position, EnemyRot);
+		BaseChar enemy = (BaseChar) Instantiate (enemyTypes [num], spawnPoints [snum].transform.position, EnemyRot);
 		if(GameManager.instance.player != null)
-			tmp.targetObj = GameManager.instance.player.GetComponent<Pig_Controller>().pigcol;
+			enemy.targetObj = GameManager.instance.player.GetComponent<Pig_Controller>().pigcol;
 		
-		tmp.transform.parent = enemyHolder.transform;
+		enemy.transform.parent = enemyHolder.transform;
 		
-		if (!tmp.gameObject.activeInHierarchy)
+		if (!enemy.gameObject.activeInHierarchy)
 		{
-			tmp.gameObject.SetActive (true);
+			enemy.gameObject.SetActive (true);
 		}
 		
 		// enemyUpdate must be called once per spawned enemy or enemyCount stays high and spawning
