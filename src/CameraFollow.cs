@@ -55,7 +55,7 @@ public class CameraFollow : MonoBehaviour {
 		else
 		{
 			// Level narrower than the screen: pin the camera at the horizontal centre.
-			int center = right - (int)((right-left)*0.5f);;
+			int center = right - (int)((right-left)*0.5f);
 			left = center;
 			right = center;
 		}

@@ -179,7 +179,7 @@ public class GB_nextvar : GameButton {
 
                     clps.Play();
                     HOTween.To(clsprt, 0.5f, new TweenParms().Prop("color", Color.white).Ease(EaseType.EaseOutExpo));
-                    HOTween.From(clsprt.transform, 0.5f, new TweenParms().Prop("localRotation", new Vector3(0, 0, (float)Random.Range(-30, 30))).Ease(EaseType.EaseOutElastic));
+                    HOTween.From(clsprt.transform, 0.5f, new TweenParms().Prop("localRotation", new Vector3(0, 0, Random.Range(-30, 30))).Ease(EaseType.EaseOutElastic));
                     return;
                 }
                 else {

@@ -6,7 +6,6 @@ using UnityEngine;
 public class GB_pause : GameButton {
 
 	public bool disableTog;
-	string temp;
 
 	public override void OnPress (RaycastHit hit){
 		base.OnPress (hit);

@@ -57,7 +57,7 @@ public class S_BR_Throw : I_State
 		GameObject col_atk = (GameObject)GameObject.Instantiate(atk, this.owner.transform.position + new Vector3(0, 50,0)+ owner.direction * owner.rangedRange, atk.transform.rotation);
 		// A constant force of 2500 applied once: the bone's speed depends on its mass.
 		col_atk.rigidbody.AddForce(owner.direction * 2500);
-        col_atk.GetComponent<Bone_Controller>().damage = owner.rangedDMG; ;
+        col_atk.GetComponent<Bone_Controller>().damage = owner.rangedDMG;
         // The sender must be set, or the bone's collision does nothing before it is destroyed.
         col_atk.GetComponent<Bone_Controller>().sender = owner;
 	}

@@ -46,7 +46,7 @@ public class S_PigN_Move : I_State
         // speed: 200 units/s times 0.07 gives 14 fps at multiplier 1.
         if (owner.thisRigidbody.drag < owner.dragValue)
         {
-            owner.aniSprite.ClipFps = 15 * owner.fpsmultiplier; ;
+            owner.aniSprite.ClipFps = 15 * owner.fpsmultiplier;
         }
         else
         {

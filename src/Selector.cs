@@ -366,7 +366,7 @@ public class Selector : MonoBehaviour
 		// Keeps the grid cursor in step, assuming every row has the length of row 0; e.g. index 7
 		// with 4 columns gives column 3, row 1.
 		matrixPos.x = index % buttonMatrix[0].element.Length;
-		matrixPos.y = (int)((float)index / (float)buttonMatrix[0].element.Length);
+		matrixPos.y = index / buttonMatrix[0].element.Length;
 		
 		LevelSelector.instance.levelSelected = LevelSelector.instance.mods[index].gameObject;
 		LevelSelector.instance.mods[index].SetActive(true);

@@ -201,7 +201,7 @@ public class VarSurvival : MonoBehaviour
 		{
 			// Cumulative upper bound of the bucket for type i; if val falls in no bucket res stays
 			// 0.
-			max = (float)used [i] / (float)total + min;
+			max = (float)used [i] / total + min;
 			
 			if (min <= val && val <= max) 
 			{

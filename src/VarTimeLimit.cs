@@ -50,9 +50,7 @@ public class VarTimeLimit : MonoBehaviour
 		int minutes = (int)(tm / 60);
 		int seconds = (int)(tm - (minutes * 60));
 		 
-		string timeLeft = minutes.ToString() + ":" + (seconds < 10 ? "0" + seconds.ToString() : seconds.ToString());
-		 
-		return timeLeft;
+		return minutes.ToString() + ":" + (seconds < 10 ? "0" + seconds.ToString() : seconds.ToString());
 	}
 	
 	IEnumerator TimesUP(float delay)
