@@ -43,7 +43,7 @@ public class CameraFollow : MonoBehaviour {
 		
 		// World width of one screen pixel, measured across 1000 pixels to reduce rounding.
 		float pixelWorldWidth = (GetComponent<Camera>().ScreenToWorldPoint(new Vector3(1000,0,0)).x 
-			              - GetComponent<Camera>().ScreenToWorldPoint(new Vector3(0,0,0)).x) * 0.001f;
+			              - GetComponent<Camera>().ScreenToWorldPoint(Vector3.zero).x) * 0.001f;
 		
 		// Shrink the bounds by half a screen width so the view edge, not the centre, stops at the
 		// level edge.

@@ -107,7 +107,7 @@ public class GB_nextvar : GameButton {
 
 		// Zero-duration tween at 0.8s, used only to fire PlayPS once the scale-in ends (0.3s wait
 		// + 0.5s tween).
-		sht.Insert(0.8f, HOTween.To(mdsprt.transform, 0, new TweenParms().Prop("localScale", new Vector3(1, 1, 1)).OnComplete(PlayPS).Ease(EaseType.Linear)));
+		sht.Insert(0.8f, HOTween.To(mdsprt.transform, 0, new TweenParms().Prop("localScale", Vector3.one).OnComplete(PlayPS).Ease(EaseType.Linear)));
 		// Relative From: starts up to 25 units off in x and y and springs back over 0.3s, a shake
 		// right as the particles start.
 		sht.Insert(0.79f , HOTween.From(mdsprt.transform, 0.3f, new TweenParms().Prop("localPosition", new Vector3(Random.Range(-25,25), Random.Range(-25,25), 0), true).Ease(EaseType.EaseOutElastic)));

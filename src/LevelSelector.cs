@@ -9,7 +9,7 @@ using Holoville.HOTween;
 /// </summary>
 public class LevelSelector : MonoBehaviour
 {
-    public Vector3 scrollPosition = new Vector3(0, 0, 0);
+    public Vector3 scrollPosition = Vector3.zero;
 
     public int selectedWorld { get; set; }
 

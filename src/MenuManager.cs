@@ -5,9 +5,6 @@ using System.Collections.Generic;
 
 public class MenuManager : MonoBehaviour
 {
-	private const int ControllerButtonO = 96;
-	private const int ControllerButtonY = 100;
-
 	public Camera thisCamera;
 	public GameObject mainMenu;
 	public GameObject movingMenu;
@@ -68,11 +65,11 @@ public class MenuManager : MonoBehaviour
 			}
 		}
 
-		if(OuyaSDK.OuyaInput.GetButtonDown(0, ControllerButtonO)){
+		if(OuyaSDK.OuyaInput.GetButtonDown(0, OuyaSDK.OuyaController.BUTTON_O)){
 			MusicManager.instance.MscSRC.PlayOneShot(submitSFX);
 			Application.LoadLevel("movingmenu");
 		}
-		else if (OuyaSDK.OuyaInput.GetButtonDown(0, ControllerButtonY)){
+		else if (OuyaSDK.OuyaInput.GetButtonDown(0, OuyaSDK.OuyaController.BUTTON_Y)){
 			
 			if(SaveManager.instance.gameBought == 0){
 				PlayerPrefs.SetInt("goBuy", 1);
@@ -95,7 +92,7 @@ public class MenuManager : MonoBehaviour
 
 		yield return new WaitForSeconds(0.0f);
 
-		ht = Holoville.HOTween.HOTween.To(transform, 1.0f, new Holoville.HOTween.TweenParms().Prop("localPosition", new Vector3(0f, 0f, 0f)).Ease(Holoville.HOTween.EaseType.EaseInOutQuad));
+		ht = Holoville.HOTween.HOTween.To(transform, 1.0f, new Holoville.HOTween.TweenParms().Prop("localPosition", Vector3.zero).Ease(Holoville.HOTween.EaseType.EaseInOutQuad));
 
 	}
 	

@@ -38,7 +38,7 @@ public class WinningEffect : MonoBehaviour {
 		
 		sht.Insert(0.8f, 
 			HOTween.To(thisprt.transform, 0, new TweenParms()
-			.Prop("localScale", new Vector3(1,1,1))
+			.Prop("localScale", Vector3.one)
 			.OnComplete(PlayPS)
 			.Ease(EaseType.Linear)));
 		
