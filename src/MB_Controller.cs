@@ -156,7 +156,7 @@ public class S_MB_MoveToCell : I_State
 		owner.sprtHandler.jumpDirection("run");
 		//la reproduzco
 		owner.aniSprite.PlayFromFrame(owner.aniClip, 0);
-		//creo los eventos que har√° en considerados frames
+		//creo los eventos que hará en considerados frames
 		owner.aniSprite.AnimationEventTriggered = onEvent;
 		
 		getNextCellTarget();

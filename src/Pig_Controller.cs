@@ -163,7 +163,7 @@ public class Pig_Controller : BaseChar
 				
 				if(fsm.currStateStr() == "S_PigS1_Defend")
 				{
-					//si ataco desde d√≥nde no me estoy defendiendo, pierdo vida
+					//si ataco desde dónde no me estoy defendiendo, pierdo vida
 					if((Vector3.Dot(direction, dir) > 0))
 					{
 						health -= (damage * dmgMult);

@@ -36,7 +36,7 @@ using UnityEngine;
 			owner.sprtHandler.jumpDirection("aoe");
 			//la reproduzco
 			owner.aniSprite.PlayFromFrame(owner.aniClip, 0);
-			//creo los eventos que har√° en considerados frames
+			//creo los eventos que hará en considerados frames
 			owner.aniSprite.AnimationCompleted = onComplete;
 			// Callbacks are assigned, not added, so each state replaces the last one's handlers;
 			// exit clears them so a late event cannot fire into a state that has already ended.
@@ -131,7 +131,7 @@ using UnityEngine;
 			owner.sprtHandler.jumpDirection("atk");
 			//la reproduzco
 			owner.aniSprite.PlayFromFrame(owner.aniClip, 0);
-			//creo los eventos que har√° en considerados frames
+			//creo los eventos que hará en considerados frames
 			owner.aniSprite.AnimationCompleted = onComplete;
 			owner.aniSprite.AnimationEventTriggered = onEvent;
 			
@@ -404,7 +404,7 @@ using UnityEngine;
 			owner.sprtHandler.jumpDirection("react");
 			//la reproduzco
 			owner.aniSprite.PlayFromFrame(owner.aniClip, 0);	
-			//creo los eventos que har√° en considerados frames
+			//creo los eventos que hará en considerados frames
 			owner.aniSprite.AnimationCompleted = onComplete;
 		}
 		public void execute(){}
