@@ -7,8 +7,6 @@ public class Statue_Controller : BaseChar {
 
     public bool middlebreak;
 
-    public Statue_Controller() { }
-
     public override void ReactAttack(Vector3 dir, int force, int damage, int staggerval, int criticalChance, GameObject attacker)
     {
         health -= damage;

@@ -37,14 +37,14 @@ public class VarTimeLimit : MonoBehaviour
 		countObj.name = "timecounter";
 		
 		counter = countObj.GetComponentInChildren<tk2dTextMesh>();
-		counter.text = parseTime(timeLimit);
+		counter.text = formatTime(timeLimit);
 		counter.Commit();
 		
 		// Sets the player's damage multiplier to 0 for this mode.
 		GameManager.instance.player.dmgMultiplier = 0f;
 	}
 	
-	string parseTime(float tm)
+	string formatTime(float tm)
 	{
 		// e.g. 125 seconds gives 2 minutes and 5 seconds, shown as "2:05".
 		int minutes = (int)(tm / 60);
@@ -64,7 +64,7 @@ public class VarTimeLimit : MonoBehaviour
 			
 			yield return new WaitForSeconds(1f);
 			timeLimit--;
-			counter.text = parseTime(timeLimit);
+			counter.text = formatTime(timeLimit);
 			counter.Commit();
 		}
 		
