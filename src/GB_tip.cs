@@ -100,20 +100,7 @@ public class GB_tip : GameButton {
     {
         
         base.OnPress(hit);
-        // Advances, then shows the tip, as NextTip does.
-        rand++;
-
-        if (rand == tiplist.Count)
-        {
-            rand = 0;
-        }
-
-        desc.text = tiplist[rand];
-        descIcon.SetSprite(tipiconlist[rand]);
-        descIcon.scale = new Vector3(640, 640, 640);
-        desc.anchor = TextAnchor.MiddleLeft;
-        desc.transform.localPosition = new Vector3(-240, desc.transform.localPosition.y, desc.transform.localPosition.z);
-        desc.Commit();
+        NextTip();
     }
 
     /// <summary>
